@@ -44,15 +44,16 @@ namespace Mrx.Plugin
         public static ulong CreatePline(ref Point first, int count, bool closed) =>
             Add(new DrawingObject { Kind = closed ? "closed outline" : "outline", Points = Read(ref first, count) });
 
+        static DrawingObject[] Objects(ref ulong first, int count) => Read(ref first, count).Select(id => Drawing[id]).ToArray();
+
         public static ulong LoftSolid(ref ulong first, int count) =>
-            Add(new DrawingObject { Kind = "lofted solid", Parts = Read(ref first, count).Select(id => Drawing[id]).ToArray() });
+            Add(new DrawingObject { Kind = "lofted solid", Parts = Objects(ref first, count) });
 
         public static ulong BoolUnion(ref ulong first, int count)
         {
-            var ids = Read(ref first, count);
-            var union = new DrawingObject { Kind = "union", Parts = ids.Select(id => Drawing[id]).ToArray() };
-            foreach (var id in ids) Drawing.Remove(id);
-            return Add(union);
+            var parts = Objects(ref first, count);
+            foreach (var part in parts) Drawing.Remove(part.Id);
+            return Add(new DrawingObject { Kind = "union", Parts = parts });
         }
 
         public static void ObjectDelete(ulong id) => Drawing.Remove(id);
