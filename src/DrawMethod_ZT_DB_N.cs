@@ -67,19 +67,19 @@ namespace DrawMethod_ZT_DB_N
                     new Point((DBW3Q)-(D1Q2-h1),L+DBLx2,((D11+DBH2-DBH3)/Math.Cos(rotX1))+(((DBW3Q)-(D1Q2-h1))*Math.Tan(rotX1))),
                     new Point((DBW3Q)-(D1Q2-h1),L+DBLx2,((D11+DBH2)/Math.Cos(rotX1))+(((DBW3Q)-(D1Q2-h1))*Math.Tan(rotX1))),
                 };
-                var tempId1 = CCreateObject.CreatePline(ref points3[0], points3.Length, true);
+                var tempId3 = CCreateObject.CreatePline(ref points3[0], points3.Length, true);
                 // The middle section is shared by both lofts, so it may be deleted only after both
                 // lofts and the union.
                 var tempIds1 = new[] { tempId, tempId2 };
-                var tempIds2 = new[] { tempId2, tempId1 };
+                var tempIds2 = new[] { tempId2, tempId3 };
 
-                var tempId3 = CCreateObject.LoftSolid(ref tempIds1[0], tempIds1.Length);
-                var tempId4 = CCreateObject.LoftSolid(ref tempIds2[0], tempIds2.Length);
-                var tempIdss = new[] { tempId3, tempId4 };
+                var tempId4 = CCreateObject.LoftSolid(ref tempIds1[0], tempIds1.Length);
+                var tempId5 = CCreateObject.LoftSolid(ref tempIds2[0], tempIds2.Length);
+                var tempIdss = new[] { tempId4, tempId5 };
                 var tempId6 = CCreateObject.BoolUnion(ref tempIdss[0], tempIdss.Length);
                 CCreateObject.ObjectDelete(tempId);
                 CCreateObject.ObjectDelete(tempId2);
-                CCreateObject.ObjectDelete(tempId1);
+                CCreateObject.ObjectDelete(tempId3);
                 // Rotation comes before the move so it turns about the origin rather than about
                 // the placed position.
                 CCreateObject.ObjectTransform_Z(tempId6, rotZ);
