@@ -35,7 +35,7 @@ namespace DrawMethod_ZT_DB_N
                 double DBW3Q = DBW3 / Math.Sin((a));
                 // The middle section uses the mean of the second and third skewed widths, e.g. 4
                 // and 6 give 5.
-                double DBW32Q = (DBW2Q + DBW3Q) * 0.5f;
+                double DBW32Q = (DBW2Q + DBW3Q) * 0.5;
                 double D1 = (DBH1 - DBLx * Math.Tan((b)));
                 double D11 = (DBH1 - DBLx2 * Math.Tan((b)));
                 // h1 cancels in every use below, since each point takes D1Q - h1.
